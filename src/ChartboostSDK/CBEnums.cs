@@ -1,0 +1,32 @@
+namespace ChartboostSDK
+{
+    /// <summary>
+    /// Values are set explicitly, so reordering members does not change them.
+    /// </summary>
+    public enum CBClickError
+    {
+        UriInvalid = 0,
+        UriUnrecognized = 1,
+        AgeGateFailure = 2,
+        Internal = 3,
+    }
+
+    /// <summary>
+    /// Numbering starts at 1, so the default value 0 has no name.
+    /// </summary>
+    public enum CBLevelType
+    {
+        HIGHEST_LEVEL_REACHED = 1,
+        CURRENT_AREA = 2,
+        CHARACTER_LEVEL = 3,
+        OTHER_SEQUENTIAL = 4,
+        OTHER_NONSEQUENTIAL = 5,
+    }
+
+    public enum CBStatusBarBehavior
+    {
+        Ignore = 0,
+        RespectButtons = 1,
+        Respect = 2,
+    }
+}

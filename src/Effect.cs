@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Effect : MonoBehaviour {
+
+	public void EffectPlayed()
+	{
+		Destroy (gameObject);
+	}
+}
