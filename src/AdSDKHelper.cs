@@ -442,6 +442,78 @@ public class ChartboostEventListener
 }
 
 /// <summary>
+/// Bridges Google Play billing's purchase answers to the callbacks of the pending purchase, then
+/// clears both so that purchaseProduct accepts the next one.
+/// </summary>
+public class GoogleIABEventListener
+{
+    public Action<string> PurchaseSuccessCallback { get; set; }
+    public Action<string> PurchaseFailCallback { get; set; }
+
+    public GoogleIABEventListener()
+    {
+        GoogleIAB.purchaseSucceededEvent += purchaseSucceededEvent;
+        GoogleIAB.purchaseFailedEvent += purchaseFailedEvent;
+    }
+
+    void purchaseSucceededEvent(string sku)
+    {
+        if (PurchaseSuccessCallback != null)
+        {
+            PurchaseSuccessCallback(sku);
+        }
+        PurchaseSuccessCallback = null;
+        PurchaseFailCallback = null;
+    }
+
+    void purchaseFailedEvent(string error)
+    {
+        if (PurchaseFailCallback != null)
+        {
+            PurchaseFailCallback(error);
+        }
+        PurchaseSuccessCallback = null;
+        PurchaseFailCallback = null;
+    }
+}
+
+/// <summary>
+/// Bridges Amazon's purchase answers to the callbacks of the pending purchase, then clears both so
+/// that purchaseProduct accepts the next one.
+/// </summary>
+public class AmazonIAPEventListener
+{
+    public Action<string> PurchaseSuccessCallback { get; set; }
+    public Action<string> PurchaseFailCallback { get; set; }
+
+    public AmazonIAPEventListener()
+    {
+        AmazonIAP.purchaseSucceededEvent += purchaseSucceededEvent;
+        AmazonIAP.purchaseFailedEvent += purchaseFailedEvent;
+    }
+
+    void purchaseSucceededEvent(string sku)
+    {
+        if (PurchaseSuccessCallback != null)
+        {
+            PurchaseSuccessCallback(sku);
+        }
+        PurchaseSuccessCallback = null;
+        PurchaseFailCallback = null;
+    }
+
+    void purchaseFailedEvent(string error)
+    {
+        if (PurchaseFailCallback != null)
+        {
+            PurchaseFailCallback(error);
+        }
+        PurchaseSuccessCallback = null;
+        PurchaseFailCallback = null;
+    }
+}
+
+/// <summary>
 /// Loads a StartApp ad at start and routes the back key through it.
 /// </summary>
 public class StartAppBackPlugin : MonoBehaviour
