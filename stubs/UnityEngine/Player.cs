@@ -200,6 +200,8 @@ namespace UnityEngine
             }
             foreach (GameObject g in objects.ToArray().Where(g => g.transform.parent == null))
                 Wake(g);
+            // The new scene is started before the player can touch it.
+            StartAll();
         }
 
         static IEnumerable<Transform> Tree(Transform t) => new[] { t }.Concat(t.children.ToArray().SelectMany(Tree));
