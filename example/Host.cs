@@ -27,7 +27,7 @@ public static class Host
             return 2;
         }
         Player.DataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
-        Player.PrefsFile = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+        Player.PrefsFile = Path.Combine(AppContext.BaseDirectory, build + "-PlayerPrefs.txt");
         Start(build);
         for (string line; !Player.Quitted && (line = Console.ReadLine()) != null && line.Trim() != "quit";)
             Run(line);
@@ -113,7 +113,7 @@ public static class Host
         GameObject[] active = Player.Scene().Where(g => g.activeInHierarchy).ToArray();
         Console.WriteLine("scene " + Application.loadedLevelName + ", time " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + ", time scale " + Time.timeScale);
         foreach (GameObject g in active)
-            Console.WriteLine("  " + g.name + " " + g.transform.position);
+            Console.WriteLine("  " + g.name + " " + g.transform.position + (g.GetComponent<Image>()?.sprite is Sprite s ? " " + s.name : ""));
         foreach (Text t in active.Select(g => g.GetComponent<Text>()).Where(t => t != null))
             Console.WriteLine("  " + t.name + ": " + t.text);
         if (File.Exists(Player.PrefsFile))

@@ -20,9 +20,13 @@ public class GestureHelper {
 
 		} else 
 		{
-			foreach (string j in ((Dictionary<string, System.Object>)MiniJSON.Json.Deserialize (textAsset.text)).Keys) 
+			Dictionary<string, System.Object> data = (Dictionary<string, System.Object>)MiniJSON.Json.Deserialize (textAsset.text);
+			foreach (string j in data.Keys) 
 			{
 				List<Vector2> list = new List<Vector2>();
+				// Each point is stored as [x, y].
+				foreach (List<System.Object> p in (List<System.Object>)data[j])
+					list.Add(new Vector2(System.Convert.ToSingle(p[0]), System.Convert.ToSingle(p[1])));
 				gestures.Add(j, list);
 			}
 		}
@@ -33,8 +37,18 @@ public class GestureHelper {
 	{
 		string path = Application.dataPath + "/Resources/Data/Gestures.json";
 
+		Dictionary<string, System.Object> data = new Dictionary<string, System.Object>();
+		foreach (KeyValuePair<string, List<Vector2> > i in gestures)
+		{
+			List<System.Object> list = new List<System.Object>();
+			foreach (Vector2 p in i.Value)
+				list.Add(new List<System.Object> { p.x, p.y });
+			data.Add(i.Key, list);
+		}
+
 		System.IO.FileInfo t = new System.IO.FileInfo(path);  
 		System.IO.StreamWriter sw  = t.CreateText();  
+		sw.Write(MiniJSON.Json.Serialize(data));
 		sw.Close();  
 		sw.Dispose();
 	}

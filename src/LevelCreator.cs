@@ -242,7 +242,7 @@ public class LevelCreator : MonoBehaviour
     /// </summary>
     void GenerateBoxCollider(Vector2 position, Vector2 size, Vector2 center, bool isTrigger)
     {
-        GameObject box = new GameObject();
+        GameObject box = new GameObject(LandColliderName);
         BoxCollider2D boxCollider = box.AddComponent<BoxCollider2D>();
         box.transform.parent = mCollionLayer;
         box.transform.position = position;

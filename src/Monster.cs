@@ -68,10 +68,14 @@ public class Monster : MonoBehaviour
 	public void ReOrder(bool anim = false)
 	{
 		Balloon[] 		balloons = GetComponentsInChildren<Balloon>();
-		Vector2[]		positions = null;
+		Vector2[]		positions = new Vector2[balloons.Length];
 
 		if (balloons.Length <= 0)
 			return ;
+
+		// An arc over the monster, two units away.
+		for (int i = 0; i < balloons.Length; i++)
+			positions[i] = new Vector2(Mathf.Cos(Mathf.PI * (i + 1) / (balloons.Length + 1)), Mathf.Sin(Mathf.PI * (i + 1) / (balloons.Length + 1))) * 2f;
 
 		for (int i = 0; i < balloons.Length; i++)
 		{

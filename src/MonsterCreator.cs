@@ -11,6 +11,7 @@ public class MonsterCreator : MonoBehaviour
 	public static MonsterCreator Current = null;
 	
 	const int MAX_MONSTER = 10;
+	const float MONSTER_SPEED = 0.25f;
 
 	Vector2 outerPosition;
 	List<GameObject> mMonsters;
@@ -136,9 +137,10 @@ public class MonsterCreator : MonoBehaviour
 		monster.transform.position = wantPostion;
 
         Monster ms = monster.GetComponent<Monster>();
+        ms.Speed = MONSTER_SPEED;
 
         // gesture ids
-        List<int> ids = new List<int>(MAX_MONSTER);
+        List<int> ids = new List<int>(System.Linq.Enumerable.Range(1, this.mBalloonPrefabs.Count));
 
         // remove recent gestures
         this.RemoveRecentGesture(ref ids);
@@ -148,7 +150,7 @@ public class MonsterCreator : MonoBehaviour
             if (ids == null ||
                 ids.Count <= 0)
             {
-                ids = new List<int>(MAX_MONSTER);
+                ids = new List<int>(System.Linq.Enumerable.Range(1, this.mBalloonPrefabs.Count));
             }
 
             int random = Random.Range(0, ids.Count);

@@ -5,12 +5,6 @@ using Xunit;
 
 public class ShooterTests : Play
 {
-    static void Run(params string[] commands)
-    {
-        foreach (string c in commands)
-            Host.Run(c);
-    }
-
     static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
     static bool Active(string name) => GameObject.Find(name) != null;
     static GameObject[] Named(string name) => Player.Scene().Where(g => g.name == name && g.activeInHierarchy).ToArray();
