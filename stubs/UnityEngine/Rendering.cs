@@ -21,7 +21,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; }
 
         internal virtual Vector2 Size => Vector2.zero;
