@@ -210,6 +210,8 @@ public class GameControlle : MonoBehaviour {
         panel.SetActive(false);
         Time.timeScale = 1;
         game = false;
+        //启用游戏暂停按钮
+        buttonpause.GetComponent<Button>().enabled = true;
     }
     public void BuyRestart()
     {
@@ -225,9 +227,6 @@ public class GameControlle : MonoBehaviour {
             PlayerPrefs.SetInt("cionNumber", cionNumber);
             ciontext.text = PlayerPrefs.GetInt("cionNumber", 0).ToString();
             Easter();
-
-            //启用游戏暂停按钮
-            buttonpause.GetComponent<Button>().enabled = true;
         }
     }
   

@@ -200,6 +200,8 @@ public class ShooterTests : Play
         Assert.NotNull(GameObject.FindWithTag("Player"));
         Assert.False(Active("PanelGameOver"));
         Assert.Equal(1, Time.timeScale);
+        Run("button ButtonPause");
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
