@@ -1,7 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): a banner view that loads, shows and
 // hides. AdPosition is the project's own SDK fragment in src/, so the view takes it as an Enum.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace GoogleMobileAds.Api
@@ -15,13 +14,7 @@ namespace GoogleMobileAds.Api
     {
         public class Builder
         {
-            readonly List<string> devices = new List<string>();
-
-            public Builder AddTestDevice(string deviceId)
-            {
-                devices.Add(deviceId);
-                return this;
-            }
+            public Builder AddTestDevice(string deviceId) => this;
 
             public AdRequest Build() => new AdRequest();
         }
