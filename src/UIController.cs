@@ -292,7 +292,7 @@ public class UIController : MonoBehaviour {
         
         AdSDKHelper.Instance.purchaseProduct(AdSDKParams.SKUs[3], delegate(string sku)
         {
-            gamecontrolle.removeAd();
+            PlayerPrefs.SetInt("admove", 1);
         }, delegate(string err)
         {
             Debug.Log("Purchase products fail!");

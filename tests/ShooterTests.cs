@@ -49,14 +49,21 @@ public class ShooterTests : Play
         Assert.Equal("main", Application.loadedLevelName);
     }
 
-    [Fact]
-    public void RemoveAdPurchaseFailsUnpaidAndAdsStay()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void RemoveAdPurchaseRemovesAdsOnlyWhenPaid(bool paid)
     {
         Host.Start("shooter");
-        Run("button ButtonRemoveAd", "wait 0.1");
+        Player.Click("ButtonRemoveAd");
+        if (paid)
+            GoogleIAB.purchaseSucceededEvent(AdSDKParams.SKUs[3]);
+        Player.Step();
 
-        Assert.Contains("Purchase products fail!", Player.Lines);
-        Assert.Equal(0, PlayerPrefs.GetInt("admove"));
+        Assert.Equal(!paid, Player.Lines.Contains("Purchase products fail!"));
+        Assert.Equal(paid ? 1 : 0, PlayerPrefs.GetInt("admove"));
+        Run("scene start");
+        Assert.Equal(!paid, Active("ButtonRemoveAd"));
     }
 
     [Fact]
