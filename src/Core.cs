@@ -36,11 +36,11 @@ public class Core : MonoBehaviour {
 		}
 	}
 
-	void Update()
+	void FixedUpdate()
 	{
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if(Time.timeScale <= 0)
 		{
@@ -135,6 +135,7 @@ public class Core : MonoBehaviour {
 			}
 			else if(temp.phase == TouchPhase.Canceled)
 			{
+				linerDrawers [temp.fingerId].EndDraw ();
 				points.Remove (temp.fingerId);
 				linerDrawers.Remove (temp.fingerId);
 			}

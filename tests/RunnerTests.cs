@@ -200,6 +200,26 @@ public class RunnerTests : Play
         Assert.True(Hero.position.y > -5);
     }
 
+    [Theory]
+    [InlineData(0.01f)]
+    [InlineData(0.04f)]
+    public void StrokeIsDrawnOnceWhetherItsFirstFrameRunsNoFixedStepOrTwo(float frame)
+    {
+        Runner();
+        Player.Press(450, 240);
+        Player.Step(frame);
+        Run("wait 0.1");
+        Player.Move(750, 250);
+        Run("wait 0.1");
+        Player.Release();
+        Player.Step();
+
+        Assert.DoesNotContain(Player.Lines, l => l.Contains("Exception"));
+        LineRenderer line = Named("LineDrawer(Clone)").Single().GetComponent<LineRenderer>();
+        Assert.Single(line.positions);
+        Assert.True(line.startColor.a < 1);
+    }
+
     [Fact]
     public void RecordSavesAStrokeUnderItsNameAndRemovesItAfterARestart()
     {

@@ -34,6 +34,7 @@ namespace UnityEngine
 
         static (string name, Action setup)[] scenes = new (string, Action)[0];
         static int pendingLevel = -1;
+        static float fixedTime;
         static bool loading;
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<(Object obj, float time)> doomed = new List<(Object, float)>();
@@ -62,7 +63,7 @@ namespace UnityEngine
             guiClicks.Clear();
             typed = null;
             Quitted = false;
-            Time.time = 0;
+            Time.time = fixedTime = 0;
             Time.timeScale = 1;
             Input.Reset();
             PlayerPrefs.values = null;
@@ -93,10 +94,10 @@ namespace UnityEngine
                 Step();
         }
 
-        /// <summary>One frame of 0.02 s.</summary>
-        public static void Step()
+        /// <summary>One frame, of 0.02 s unless told; as in Unity, fixed steps of 0.02 s run as game time allows, none or several a frame.</summary>
+        public static void Step(float seconds = 0.02f)
         {
-            float dt = Time.fixedDeltaTime * Time.timeScale;
+            float dt = seconds * Time.timeScale;
             Time.time += dt;
             foreach (Action a in later.ToArray())
             {
@@ -104,9 +105,9 @@ namespace UnityEngine
                 a();
             }
             StartAll();
-            if (Time.timeScale > 0)
+            Time.deltaTime = Time.fixedDeltaTime;
+            for (; Time.timeScale > 0 && fixedTime + Time.fixedDeltaTime <= Time.time + 1e-4f; fixedTime += Time.fixedDeltaTime)
             {
-                Time.deltaTime = Time.fixedDeltaTime;
                 Send("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
             }
