@@ -19,7 +19,7 @@ public class GunChange : MonoBehaviour {
 	
 	}
 
-    void FixedUpdate()
+    void Update()
     {
 
         //移动射出物体的方向代码

@@ -125,6 +125,12 @@ public class ShooterTests : Play
         Assert.Equal(0f, GameObject.Find("Gun").transform.eulerAngles.z, 1);
         Run("wait 1");
         Assert.Empty(Named("Shot(Clone)"));
+
+        Player.Press(700, 240);
+        Player.Step(0.01f);
+        Player.Release();
+        Player.Step();
+        Assert.Single(Named("Shot(Clone)"));
     }
 
     [Fact]
