@@ -67,6 +67,7 @@ public class AtlasLabel : MonoBehaviour
 			if (_sprite != value)
 			{
 				mDirty = true;
+				cleanCharMap();
 				_sprite = value;
 			}
 		}
@@ -83,6 +84,7 @@ public class AtlasLabel : MonoBehaviour
 			if (_fontWidth != value)
 			{
 				mDirty = true;
+				cleanCharMap();
 				_fontWidth = value;
 			}
 		}
@@ -99,6 +101,7 @@ public class AtlasLabel : MonoBehaviour
 			if (_fontHeight != value)
 			{
 				mDirty = true;
+				cleanCharMap();
 				_fontHeight = value;
 			}
 		}
@@ -133,6 +136,7 @@ public class AtlasLabel : MonoBehaviour
 			if (_charMap != value)
 			{
 				mDirty = true;
+				cleanCharMap();
 				_charMap = value;
 			}
 		}
@@ -266,6 +270,7 @@ public class AtlasLabel : MonoBehaviour
 					mCharsMap[i] = null;
 				}
 			}
+			mCharsMap = null;
 		}
 	}
 
@@ -305,7 +310,7 @@ public class AtlasLabel : MonoBehaviour
 		{
 			return;
 		}
-		mCharsMap = null;
+		cleanCharMap();
 		updateLabel();
 	}
 

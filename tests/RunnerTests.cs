@@ -117,6 +117,12 @@ public class RunnerTests : Play
         Assert.Equal("2", GameObject.Find("GoldLabel").GetComponent<AtlasLabel>().Text);
         Assert.Equal(2, score.transform.childCount);
         Assert.All(score.transform.Cast<Transform>(), c => Assert.NotNull(c.GetComponent<UnityEngine.UI.Image>().sprite));
+
+        Sprite old = score.transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite;
+        score.FontWidth = 5;
+        Player.Step();
+        Assert.True(old == null);
+        Assert.All(score.transform.Cast<Transform>(), c => Assert.Equal(5, c.GetComponent<UnityEngine.UI.Image>().sprite.rect.width));
     }
 
     [Fact]
