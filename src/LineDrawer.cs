@@ -33,6 +33,7 @@ public class LineDrawer : MonoBehaviour
 
         if (this.fadeOutCount >= FadeOutTime)
         {
+            Destroy(this.lineObject.material);
             Destroy(base.gameObject);
         }
         else
