@@ -77,7 +77,7 @@ public class Character : MonoBehaviour {
 
 	void OnCollisionExit2D (Collision2D collision)
 	{
-		if (collision.gameObject.name.Equals ("LandCollider")) {
+		if (collision.gameObject.name.StartsWith ("LandCollider")) {
 			mAnimator.SetInteger ("jumpLv", 1);
 		}
 	}
