@@ -205,7 +205,7 @@ public class GameControlle : MonoBehaviour {
     public void Easter()
     {
         Vector3 spawnPosition = new Vector3(0, 0, 0);
-        Quaternion spawnRotation = new Quaternion(0, 0, 0, 0);
+        Quaternion spawnRotation = Quaternion.identity;
         Instantiate(People, spawnPosition, spawnRotation);
         panel.SetActive(false);
         Time.timeScale = 1;
@@ -434,7 +434,7 @@ public class GameControlle : MonoBehaviour {
             if (monsterObj != null)
             {
                 Debug.Log("121212121212");
-                Destroy(monsterObj);
+                DestroyImmediate(monsterObj);
             }
         }
     }
