@@ -54,7 +54,7 @@ public class AdSDKHelper : MonoBehaviour
     {
         // Runs once per session because Market leaves None after the first call. A call with
         // MarketType.None still sets up the ad and Play Games SDKs but leaves Market at None, so a
-        // later call runs all of it again.
+        // later call runs it again, keeping the one Chartboost listener.
         if (Market != MarketType.None)
             return;
 
@@ -76,7 +76,8 @@ public class AdSDKHelper : MonoBehaviour
         AppLovin.InitializeSdk();
         AppLovin.PreloadInterstitial();
 
-        mChartboostListener = new ChartboostEventListener();
+        if (mChartboostListener == null)
+            mChartboostListener = new ChartboostEventListener();
         // Caches early so the first show call can find an ad ready.
         ChartboostSDK.Chartboost.cacheInterstitial(ChartboostSDK.CBLocation.Default);
         ChartboostSDK.Chartboost.cacheRewardedVideo(ChartboostSDK.CBLocation.Default);
