@@ -14,7 +14,7 @@ public class Balloon : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float angle = 57.29578f*Mathf.Atan((transform.position.y-transform.parent.position.y)/(transform.position.x-transform.parent.position.x));
+		float angle = Mathf.Rad2Deg*Mathf.Atan((transform.position.y-transform.parent.position.y)/(transform.position.x-transform.parent.position.x));
 
 		lineTranf.eulerAngles = new Vector3(0,0, transform.position.x>=transform.parent.position.x ? angle-180 : angle);
 

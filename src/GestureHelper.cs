@@ -89,7 +89,7 @@ public class GestureHelper {
 
 	public static float GetAngle(Vector2 start, Vector2 end)
 	{
-		float angle = 57.29578f*Mathf.Atan((start.y - end.y)/(start.x - end.x));
+		float angle = Mathf.Rad2Deg*Mathf.Atan((start.y - end.y)/(start.x - end.x));
 		return start.x>=end.x ? angle-180 : angle;
 	}
 }
