@@ -45,7 +45,7 @@ public class MonsterCreator : MonoBehaviour
         this.mMonsterPrefabs = new List<GameObject>();
         while (true)
         {
-            GameObject go = Resources.Load<GameObject>("Prefabs/Monster" + (char)((int)'A' + index));
+            GameObject go = Resources.Load<GameObject>("Prefabs/Monster" + (char)('A' + index));
             if (go == null)
                 break;
 
@@ -91,17 +91,17 @@ public class MonsterCreator : MonoBehaviour
 	/// </summary>
 	bool Countdown()
 	{
-		bool http = false;
+		bool expired = false;
 
 		for (int i = MAX_MONSTER - 1; i >= 0; i--)
 		{
 			nextArrial[i] -= Time.deltaTime;
 
 			if (nextArrial[i] < 0)
-				http = true;
+				expired = true;
 		}
 
-		return http;
+		return expired;
 	}
 
 	void GenerateMonster()
@@ -117,7 +117,7 @@ public class MonsterCreator : MonoBehaviour
                 break;
             }
         }
-        GameObject monster = GameObject.Instantiate(this.mMonsterPrefabs[monsterIndex]) as GameObject;
+        GameObject monster = GameObject.Instantiate(this.mMonsterPrefabs[monsterIndex]);
 
 		// Monster Letter
 		int wantIndex = -1;
@@ -155,7 +155,7 @@ public class MonsterCreator : MonoBehaviour
 
             int random = Random.Range(0, ids.Count);
             // Gesture ids start at 1, hence the - 1 when choosing the prefab.
-            GameObject balloon = GameObject.Instantiate(this.mBalloonPrefabs[ids[random] - 1]) as GameObject;
+            GameObject balloon = GameObject.Instantiate(this.mBalloonPrefabs[ids[random] - 1]);
             balloon.transform.parent = monster.transform;
 
             balloon.GetComponent<Balloon>().GestureId = ids[random];
