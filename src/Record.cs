@@ -61,8 +61,7 @@ public class Record : MonoBehaviour
     {
         // Storing a copy keeps the saved gesture intact when the next stroke clears points. An
         // existing name is replaced.
-        List<Vector2> temp = new List<Vector2>(points.ToArray() as Vector2[]);
-        mGestures[name] = temp;
+        mGestures[name] = new List<Vector2>(points.ToArray());
         GestureHelper.saveGesture(mGestures);
     }
 
@@ -82,15 +81,15 @@ public class Record : MonoBehaviour
             points.Clear();
             // Points are kept in screen pixels, while the line is drawn in world space 10 units
             // from the camera.
-            points.Add(new Vector2((float)Input.mousePosition.x, (float)Input.mousePosition.y));
+            points.Add(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
             this.lineObject.SetVertexCount(1);
             this.lineObject.SetPosition(0, Camera.main.ScreenToWorldPoint(new Vector3(
-                (float)Input.mousePosition.x, (float)Input.mousePosition.y, 10.0f)));
+                Input.mousePosition.x, Input.mousePosition.y, 10.0f)));
         }
 
         if (Input.GetMouseButton(0) && UnityEngine.GUIUtility.hotControl == 0)
         {
-            Vector2 vec = new Vector2((float)Input.mousePosition.x, (float)Input.mousePosition.y);
+            Vector2 vec = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
             // Skips repeated positions while the mouse stays still.
             if (points.Count > 0 && points[points.Count - 1] != vec)
             {
@@ -98,8 +97,8 @@ public class Record : MonoBehaviour
                 this.lineObject.SetVertexCount(points.Count);
                 this.lineObject.SetPosition(
                     points.Count - 1, Camera.main.ScreenToWorldPoint(
-                    new Vector3((float)Input.mousePosition.x,
-                        (float)Input.mousePosition.y, 10.0f)));
+                    new Vector3(Input.mousePosition.x,
+                        Input.mousePosition.y, 10.0f)));
             }
         }
 
