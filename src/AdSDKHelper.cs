@@ -171,7 +171,7 @@ public class AdSDKHelper : MonoBehaviour
             GameObject obj = Resources.Load<GameObject>("Chartboost");
             // Instantiate names the copy with a "(Clone)" suffix. Renaming it keeps the Find check
             // above matching, so only one copy is ever created.
-            GameObject instance = Instantiate(obj) as GameObject;
+            GameObject instance = Instantiate(obj);
             instance.name = "Chartboost";
         }
     }
@@ -262,7 +262,7 @@ public class AdSDKHelper : MonoBehaviour
                 GameObject obj = Resources.Load<GameObject>("AmazonIAPManager");
                 // Renamed for the same reason as the Chartboost object, so the Find check creates
                 // the manager only on the first Amazon purchase.
-                GameObject instance = Instantiate(obj) as GameObject;
+                GameObject instance = Instantiate(obj);
                 instance.name = "AmazonIAPManager";
             }
             if (mAmazonIabListener.PurchaseSuccessCallback != null || mAmazonIabListener.PurchaseFailCallback != null)
